@@ -1,0 +1,53 @@
+using System.Web.Security;
+
+using Dalrovio.Models;
+
+namespace Dalrovio.Controllers
+{
+    public class AccountMembershipService : IMembershipService
+    {
+        private readonly MembershipProvider _provider;
+
+        public AccountMembershipService()
+            : this(null)
+        {
+        }
+
+        public AccountMembershipService(MembershipProvider provider)
+        {
+            _provider = provider ?? Membership.Provider;
+
+        }
+
+        public int MinPasswordLength
+        {
+            get
+            {
+                return _provider.MinRequiredPasswordLength;
+            }
+        }
+
+        public bool ValidateUser(string userName, string password)
+        {
+            return _provider.ValidateUser(userName, password);
+        }
+
+        public MembershipCreateStatus CreateUser(string userName, string password, string email)
+        {
+            MembershipCreateStatus createStatus;
+            _provider.CreateUser(userName, password, email, null, null, true, null, out createStatus);
+            return createStatus;
+        }
+
+        public bool ChangePassword(string userName, string oldPassword, string newPassword)
+        {
+            MembershipUser currentUser = _provider.GetUser(userName, true /* userIsOnline */);
+            return currentUser.ChangePassword(oldPassword, newPassword);
+        }
+
+        public bool UserExists(string userName)
+        {
+            return _provider.GetUser(userName, false /* userIsOnline */) != null;
+        }
+    }
+}
