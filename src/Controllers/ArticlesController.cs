@@ -55,7 +55,7 @@ namespace Dalrovio.Controllers
         {
             var list = articleRep.TopRanked(count);
 
-            return Json(list);
+            return Json(list, JsonRequestBehavior.AllowGet);
         }
 
         public ActionResult Category(string id, int? page)

@@ -92,7 +92,7 @@ namespace Dalrovio.Controllers
 
         public JsonResult Types()
         {
-            return Json(commentRep.GetTypes());
+            return Json(commentRep.GetTypes(), JsonRequestBehavior.AllowGet);
         }
     }
 }

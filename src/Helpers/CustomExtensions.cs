@@ -43,7 +43,7 @@ namespace Dalrovio.Helpers
         /// Stores the route's name in its DataTokens under "RouteName" so it can be read back from
         /// the matched route later.
         /// </summary>
-        public static Route MapRouteWithName(this RouteCollection routes, string name, string url, object defaults, object constraints)
+        public static Route MapRouteWithName(this RouteCollection routes, string name, string url, object defaults, object constraints = null)
         {
             Route route = routes.MapRoute(name, url, defaults, constraints);
 

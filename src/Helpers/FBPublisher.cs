@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using System.Data.Linq;
 using System.Linq;
 using facebook;
-using facebook.Session;
 using Dalrovio.Models;
 
 namespace Dalrovio.Helpers

@@ -4,7 +4,6 @@ using System.Web.Mvc;
 using System.Web.Security;
 
 using facebook;
-using facebook.Session;
 
 using FBConnectAuth;
 using Dalrovio.Helpers;

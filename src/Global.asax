@@ -1,0 +1,1 @@
+<%@ Application Inherits="Dalrovio.MvcApplication" Language="C#" %>
