@@ -156,7 +156,9 @@ namespace Dalrovio.Controllers
             catch
             {
                 ModelStateHelpers.AddRuleViolations(ModelState, article.GetRuleViolations());
-                return View(new ArticleViewModel(article));
+                var viewModel = new ArticleViewModel(article);
+                viewModel.Categories = new SelectList(articleRep.GetCategories().AsEnumerable(), "RecId", "Title", article.CategoryId);
+                return View(viewModel);
             }
         }
 

@@ -1,0 +1,2 @@
+<%@ Page Language="C#" MasterPageFile="~/Views/Shared/Site.Master" Inherits="System.Web.Mvc.ViewPage" %>
+<asp:Content ContentPlaceHolderID="Main" runat="server"><h2>Change password</h2><p>Your password has been changed.</p></asp:Content>
