@@ -1,2 +1,2 @@
 <%@ Page Language="C#" MasterPageFile="~/Views/Shared/Site.Master" Inherits="System.Web.Mvc.ViewPage" %>
-<asp:Content ContentPlaceHolderID="Main" runat="server"><h2>Not found</h2><p>There is no such article.</p></asp:Content>
+<asp:Content ContentPlaceHolderID="Main" runat="server"><h2>Not found</h2></asp:Content>
