@@ -24,9 +24,9 @@ namespace Dalrovio.Helpers
 
             if (userName.IndexOf(ident) != -1)
             {
-                // Keeps the text after the last marker, so a display name containing the marker
-                // would be shortened.
-                newUserName = userName.Split(separator, StringSplitOptions.None).Last();
+                // Keeps the text after the first marker, so a display name containing the marker
+                // stays whole.
+                newUserName = userName.Split(separator, 2, StringSplitOptions.None).Last();
             }
 
             // Länk till författare
