@@ -24,7 +24,7 @@ namespace Dalrovio.Models
         // Called by LINQ to SQL before the article is saved.
         private void OnValidate(ChangeAction action)
         {
-            if (action != ChangeAction.Delete && GetRuleViolations().Any())
+            if (GetRuleViolations().Any())
                 throw new ApplicationException("Rule violations prevent saving");
         }
     }
