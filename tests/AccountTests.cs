@@ -1,3 +1,4 @@
+using System.Text.RegularExpressions;
 using Xunit;
 
 namespace Dalrovio.Tests
@@ -61,8 +62,13 @@ namespace Dalrovio.Tests
             var admin = new Site().Register();
             Site.Sql("aspnetdb.sqlite", "INSERT OR IGNORE INTO Roles VALUES ('Admins', '/'); " +
                 "INSERT INTO UsersInRoles VALUES ('" + admin.Name + "', 'Admins', '/')");
-            Assert.Contains("deleteArticle(this, " + id + ")", admin.Get("/Admin/DeleteArticles"));
-            Assert.Contains("\"Status\":1", admin.Post("/Admin/DeleteArticle/" + id));
+            string page = admin.Get("/Admin/DeleteArticles");
+            Assert.Contains("deleteArticle(this, " + id + ")", page);
+            admin.Response("/Admin/DeleteArticle/" + id);
+            admin.Send("/Admin/DeleteArticle/" + id);
+            Assert.Contains("Unwanted", admin.Get("/Articles/Details/" + id));
+            string token = Regex.Match(page, @"__RequestVerificationToken"" type=""hidden"" value=""([^""]+)").Groups[1].Value;
+            Assert.Contains("\"Status\":1", admin.Post("/Admin/DeleteArticle/" + id, "__RequestVerificationToken", token));
             Assert.Contains("Not found", admin.Get("/Articles/Details/" + id));
         }
     }

@@ -23,7 +23,7 @@ namespace Dalrovio.Controllers
 			return View(Articles);
 		}
 
-		[Authorize(Roles = "Admins")]
+		[Authorize(Roles = "Admins"), AcceptVerbs(HttpVerbs.Post), ValidateAntiForgeryToken]
 		public JsonResult DeleteArticle(int id)
 		{
             ControllerStatus status = new ControllerStatus(0, "");
