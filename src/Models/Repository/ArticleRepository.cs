@@ -86,7 +86,7 @@ namespace Dalrovio.Models.Repository
 
         public IQueryable<Category> GetCategories()
         {
-            return dc.Categories.Select(c => c);
+            return dc.Categories;
         }
 
 
@@ -135,8 +135,8 @@ namespace Dalrovio.Models.Repository
                         {
                             // Undoes the points earned on this segment at 4 per comment and 2 per
                             // reply; for example 3 comments and 5 replies subtract 22.
-                            int initPoints = segment.Comments.Count() * 4;
-                            initPoints += dc.Replies.Where(r => r.Comment.ArticleSegment == segment).Count() * 2;
+                            int initPoints = segment.Comments.Count() * (int)RankPoints.Comment;
+                            initPoints += dc.Replies.Where(r => r.Comment.ArticleSegment == segment).Count() * (int)RankPoints.Reply;
 
                             segment.Article.Points -= initPoints;
 
@@ -183,7 +183,7 @@ namespace Dalrovio.Models.Repository
         /// </summary>
         public void AddPoints(Article article)
         {
-            article.Points += 1;
+            article.Points += (int)RankPoints.View;
         }
 
 

@@ -2,6 +2,8 @@ using System.Linq;
 
 using System.Data.Linq;
 
+using Dalrovio.Helpers;
+
 namespace Dalrovio.Models.Repository
 {
     public class CommentRepository
@@ -43,7 +45,7 @@ namespace Dalrovio.Models.Repository
         public void Delete(Comment comment)
         {
             //subtract points for all replies
-            int pointsToSubtract = comment.Replies.Count() * 2;
+            int pointsToSubtract = comment.Replies.Count() * (int)RankPoints.Reply;
             comment.ArticleSegment.Article.Points -= pointsToSubtract;
 
             dc.Replies.DeleteAllOnSubmit(comment.Replies);
@@ -55,12 +57,12 @@ namespace Dalrovio.Models.Repository
 
         public void AddPoints(Comment comment)
         {
-            comment.ArticleSegment.Article.Points += 4;
+            comment.ArticleSegment.Article.Points += (int)RankPoints.Comment;
         }
 
         public void DelPoints(Comment comment)
         {
-            comment.ArticleSegment.Article.Points -= 4;
+            comment.ArticleSegment.Article.Points -= (int)RankPoints.Comment;
         }
 
         //

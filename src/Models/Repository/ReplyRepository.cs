@@ -2,6 +2,8 @@ using System.Linq;
 
 using System.Data.Linq;
 
+using Dalrovio.Helpers;
+
 namespace Dalrovio.Models.Repository
 {
     public class ReplyRepository
@@ -32,12 +34,12 @@ namespace Dalrovio.Models.Repository
 
         public void AddPoints(Reply reply)
         {
-            reply.Comment.ArticleSegment.Article.Points += 2;
+            reply.Comment.ArticleSegment.Article.Points += (int)RankPoints.Reply;
         }
 
         public void DelPoints(Reply reply)
         {
-            reply.Comment.ArticleSegment.Article.Points -= 2;
+            reply.Comment.ArticleSegment.Article.Points -= (int)RankPoints.Reply;
         }
 
 
