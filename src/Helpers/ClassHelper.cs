@@ -83,7 +83,7 @@ namespace Dalrovio.Helpers
             }
             // Invalid arguments are handed to the base writer so it raises the standard argument
             // exception.
-            if ((((buffer == null) || (index < 0)) || (count < 0)) || ((buffer.Length - index) < count))
+            if (buffer == null || index < 0 || count < 0 || buffer.Length - index < count)
             {
                 base.Write(buffer, index, count);
             }

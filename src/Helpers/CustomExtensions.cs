@@ -19,7 +19,7 @@ namespace Dalrovio.Helpers
         public static string FormatUserName(this HtmlHelper helper, string userName, bool link)
         {
             string newUserName = userName;
-            string ident = ConfigurationManager.AppSettings["FBIdent"].ToString();
+            string ident = ConfigurationManager.AppSettings["FBIdent"];
             string[] separator = new string[] { ident };
 
             if (userName.IndexOf(ident) != -1)

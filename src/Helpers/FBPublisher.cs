@@ -149,8 +149,7 @@ namespace Dalrovio.Helpers
 
                 dc.Log = new DebuggerWriter();
 
-                return (fbUser.PermissionStatus.IndexOf("publish_stream") == -1
-                        ? false : true);
+                return fbUser.PermissionStatus.IndexOf("publish_stream") != -1;
             }
             catch
             {
